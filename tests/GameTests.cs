@@ -36,6 +36,7 @@ public class GameTests
         Play.Frames(60);
         VehicleControl car = view.carScript;
         Assert.True(car.speed > 40);
+        Assert.True(car.transform.position.magnitude > 10);
         Assert.InRange(car.transform.eulerAngles.y, 10, 180);
         Assert.True(view.GetComponent<Camera>().fieldOfView > 60);
         Assert.True(Vector3.Distance(view.transform.position, car.transform.position) > 3);
@@ -60,6 +61,9 @@ public class GameTests
         view.ShootingMode(2);
         Assert.Equal(75, zombie.GetComponent<HealthBar>().health);
         Assert.True(zombie.GetComponent<ZombieMovement>().HitingTimer > 0);
+        Play.Frames(1);
+        Vector3 placed = view.target.position + new Vector3(0, view.height, 0) + view.transform.rotation * (-Vector3.forward) * view.distance;
+        Assert.True(Vector3.Distance(placed, view.transform.position) > 0.001f);
         view.ShootStartInvoke(2);
         Play.Frames(20);
         view.ShootEndInvoke(2);
