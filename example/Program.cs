@@ -77,7 +77,7 @@ public static class Program
     // holding it, and the tap flips it first.
     public static void Tap(MonoBehaviour script, string method, string argument)
     {
-        MethodInfo tapped = script.GetType().GetMethod(method);
+        MethodInfo tapped = script.GetType().GetMethod(method) ?? throw new MissingMethodException(script.GetType().Name, method);
         object[] arguments = tapped.GetParameters().Select(p => p.ParameterType == typeof(Toggle)
             ? Flip((Toggle)script.GetType().GetField(argument).GetValue(script))
             : Convert.ChangeType(argument, p.ParameterType, CultureInfo.InvariantCulture)).ToArray();

@@ -290,7 +290,7 @@ namespace UnityEngine
                     values = new Dictionary<string, object>();
                     foreach (string[] entry in (File.Exists(file) ? File.ReadAllLines(file) : new string[0]).Select(l => l.Split('\t')))
                     {
-                        values[entry[0]] = entry[1] == "int" ? int.Parse(entry[2], CultureInfo.InvariantCulture) : float.Parse(entry[2], CultureInfo.InvariantCulture);
+                        values[entry[0]] = entry[1] == "int" ? (object)int.Parse(entry[2], CultureInfo.InvariantCulture) : float.Parse(entry[2], CultureInfo.InvariantCulture);
                     }
                 }
                 return values;
