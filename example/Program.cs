@@ -51,7 +51,7 @@ public static class Program
                 Show();
                 break;
             case "set":
-                object control = Script().GetType().GetField(words[1]).GetValue(Script());
+                object control = Field(Script(), words[1]);
                 if (control is Slider slider)
                 {
                     slider.value = float.Parse(words[2], CultureInfo.InvariantCulture);
@@ -79,9 +79,15 @@ public static class Program
     {
         MethodInfo tapped = script.GetType().GetMethod(method) ?? throw new MissingMethodException(script.GetType().Name, method);
         object[] arguments = tapped.GetParameters().Select(p => p.ParameterType == typeof(Toggle)
-            ? Flip((Toggle)script.GetType().GetField(argument).GetValue(script))
+            ? Flip((Toggle)Field(script, argument))
             : Convert.ChangeType(argument, p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
         tapped.Invoke(script, BindingFlags.DoNotWrapExceptions, null, arguments, null);
+    }
+
+    // The control held in that public field of the script.
+    static object Field(MonoBehaviour script, string name)
+    {
+        return script.GetType().GetField(name).GetValue(script);
     }
 
     static Toggle Flip(Toggle toggle)

@@ -325,15 +325,17 @@ namespace UnityEngine
         public static void DeleteAll()
         {
             Values.Clear();
-            Set(null, null);
+            Save();
         }
 
         private static void Set(string key, object value)
         {
-            if (key != null)
-            {
-                Values[key] = value;
-            }
+            Values[key] = value;
+            Save();
+        }
+
+        private static void Save()
+        {
             File.WriteAllLines(file, Values.Select(p => p.Key + "\t" + (p.Value is int ? "int" : "float") + "\t" + Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
         }
     }
@@ -532,7 +534,7 @@ namespace UnityEngine
             scenes[level]();
             building = false;
             Application.loadedLevel = level;
-            foreach (MonoBehaviour behaviour in objects.ToList().SelectMany(o => o.components.OfType<MonoBehaviour>()))
+            foreach (MonoBehaviour behaviour in Behaviours())
             {
                 behaviour.Call("Awake");
             }
@@ -548,7 +550,7 @@ namespace UnityEngine
         {
             clock += Time.deltaTime;
             Input.NextFrame();
-            List<MonoBehaviour> behaviours = objects.ToList().SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+            List<MonoBehaviour> behaviours = Behaviours();
             foreach (MonoBehaviour behaviour in behaviours.Where(b => !b.started && Live(b)))
             {
                 behaviour.started = true;
@@ -586,6 +588,11 @@ namespace UnityEngine
             {
                 routines.Add((owner, routine, clock + (routine.Current is WaitForSeconds wait ? wait.seconds : Time.deltaTime)));
             }
+        }
+
+        private static List<MonoBehaviour> Behaviours()
+        {
+            return objects.ToList().SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
         }
 
         private static bool Live(MonoBehaviour behaviour)
