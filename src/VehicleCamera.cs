@@ -343,11 +343,13 @@ public class VehicleCamera : MonoBehaviour
         }
 
 	   int EnemiesCount = 0;
+        int EnemiesAttached = 0;
         foreach (Transform E in carScript.enemyPos)
         {
 
             if (E.childCount > 0)
             {
+                EnemiesAttached++;
                 // While boosting, each clinging enemy loses 0.2 health per frame.
                 if (carScript.shifting)
                 {
@@ -379,9 +381,8 @@ public class VehicleCamera : MonoBehaviour
             EnemiesCount++;
         }
 
-        // EnemiesCount counts every slot in enemyPos, occupied or not. This regeneration of 0.5
-        // per second toward 100 runs only when enemyPos has no entries.
-        if (EnemiesCount == 0)
+        // Health regenerates at 0.5 per second toward 100 while no enemy clings to the car.
+        if (EnemiesAttached == 0)
         {
             carScript.health = Mathf.MoveTowards(carScript.health, 100,Time.deltaTime*0.5f);
         }

@@ -148,6 +148,14 @@ public class GameTests
         Assert.NotEqual(0, view.ShotButtons[1].color.a);
         Assert.Equal(0, view.ShotButtons[0].color.a);
 
+        view.ShootStartInvoke(2);
+        Play.Frames(20);
+        view.ShootEndInvoke(2);
+        float hurt = view.carScript.health;
+        Play.Frames(30);
+        Assert.True(view.carScript.health > hurt);
+
+        Play.Cling(view.carScript);
         view.carScript.health = 0.01f;
         Play.Frames(5);
         Assert.True(view.GetComponent<GameMenu>().GameFinish);
