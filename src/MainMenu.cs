@@ -302,7 +302,9 @@ public class MainMenu : MonoBehaviour
         switch (current)
         {
             case 0:
-                if (myMoney >= ShieldsPanel.ShieldPrice)
+                // An owned shield skips the money check, so tapping it never shows the
+                // not-enough-money panel.
+                if (myMoney >= ShieldsPanel.ShieldPrice || PlayerPrefs.GetInt("CurrentShield") == 1)
                 {
                     if (PlayerPrefs.GetInt("CurrentShield") == 0)
                     {
@@ -333,7 +335,7 @@ public class MainMenu : MonoBehaviour
 
                 break;
             case 1:
-                if (myMoney >= ShieldsPanel.NitroPrice)
+                if (myMoney >= ShieldsPanel.NitroPrice || PlayerPrefs.GetInt("CurrentNitro") == 1)
                 {
                     if (PlayerPrefs.GetInt("CurrentNitro") == 0)
                     {
@@ -455,8 +457,7 @@ public class MainMenu : MonoBehaviour
             PlayerPrefs.SetInt("BoughtCar" + DefCarNumber.ToString(), 1);
             myMoney -= carSettings[DefCarNumber].price;
 
-            // A balance that lands on 0 is raised to 1, since Awake treats saved money of 0 as no
-            // save and would reset it to the starting amount.
+            // A balance that lands on 0 is raised to 1.
             if (myMoney <= 0)
             {
                 myMoney = 1;
@@ -893,9 +894,8 @@ public class MainMenu : MonoBehaviour
             {
                 set.Bought = true;
                 // Money is only read from prefs inside this loop, and only when some car is
-                // bought; saved money of 0 is taken as no save and overwritten with the inspector
-                // starting amount.
-                if (PlayerPrefs.GetInt("MyMoney") == 0)
+                // bought; with no saved money the inspector starting amount is saved.
+                if (!PlayerPrefs.HasKey("MyMoney"))
                 {
                     PlayerPrefs.SetInt("MyMoney", myMoney);
                 }
