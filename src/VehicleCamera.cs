@@ -342,7 +342,7 @@ public class VehicleCamera : MonoBehaviour
             transform.GetComponent<GameMenu>().GameFinish = true;
         }
 
-	   int EnemiesCount = 0;
+	   int SlotIndex = 0;
         int EnemiesAttached = 0;
         foreach (Transform E in carScript.enemyPos)
         {
@@ -372,13 +372,13 @@ public class VehicleCamera : MonoBehaviour
 
                 // ShotButtons is indexed in the same order as enemyPos, so it needs at least as
                 // many entries. The button's alpha pulses between -0.1 and 0.2.
-                ShotButtons[EnemiesCount].color = new Color(1, 0, 0, Mathf.PingPong(Time.time * 0.8f, 0.3f) - 0.1f);
+                ShotButtons[SlotIndex].color = new Color(1, 0, 0, Mathf.PingPong(Time.time * 0.8f, 0.3f) - 0.1f);
             }
             else
             {
-                ShotButtons[EnemiesCount].color = new Color(1, 0, 0, 0);
+                ShotButtons[SlotIndex].color = new Color(1, 0, 0, 0);
             }
-            EnemiesCount++;
+            SlotIndex++;
         }
 
         // Health regenerates at 0.5 per second toward 100 while no enemy clings to the car.
@@ -449,14 +449,14 @@ public class VehicleCamera : MonoBehaviour
         else
             return distance;
     }
-    public void TurnLeft(bool temp)
+    public void TurnLeft(bool pressed)
     {
-        target.gameObject.GetComponent<VehicleControl>().TurnLeft(temp);
+        target.gameObject.GetComponent<VehicleControl>().TurnLeft(pressed);
    
     }
-    public void TurnRight(bool temp)
+    public void TurnRight(bool pressed)
     {
-        target.gameObject.GetComponent<VehicleControl>().TurnRight(temp);
+        target.gameObject.GetComponent<VehicleControl>().TurnRight(pressed);
     }
     private bool Reloading;
     private float ReloadingTime;

@@ -31,14 +31,14 @@ public class VehicleControl : MonoBehaviour
     // The four slots zombies cling to, children of the car.
     public Transform[] enemyPos;
 
-    public void TurnLeft(bool temp)
+    public void TurnLeft(bool pressed)
     {
-        steerAmount = temp ? -1 : 0;
+        steerAmount = pressed ? -1 : 0;
     }
 
-    public void TurnRight(bool temp)
+    public void TurnRight(bool pressed)
     {
-        steerAmount = temp ? 1 : 0;
+        steerAmount = pressed ? 1 : 0;
     }
 
     void Update()
