@@ -375,8 +375,7 @@ public class MainMenu : MonoBehaviour
 
     public void ShareOnFacebook()
     {
-        string link = GameLinkFacebook;
-        Application.OpenURL(link);
+        Application.OpenURL(GameLinkFacebook);
     }
 
 
@@ -934,10 +933,10 @@ public class MainMenu : MonoBehaviour
         // Power bar mixes two purchase flags with the car index: shield and nitro owned plus car 5
         // gives 2/3 + 5/50 = 0.767; the flags can only add up to 2/3, so the car term supplies the
         // rest.
-        PowerSlider.value = ((PlayerPrefs.GetInt("CurrentShield") + PlayerPrefs.GetInt("CurrentNitro")) / 3f) + ((float)DefCarNumber / 50f);
+        PowerSlider.value = ((PlayerPrefs.GetInt("CurrentShield") + PlayerPrefs.GetInt("CurrentNitro")) / 3f) + (DefCarNumber / 50f);
         // Speed grows with car index alone: car 0 shows 0.2, car 5 shows 0.2 + 5/17 = 0.494, and
         // from car 14 on the value goes past 1, where the slider stops it at its top.
-        SpeedSlider.value = (0.2f + (float)DefCarNumber / 17f);
+        SpeedSlider.value = (0.2f + DefCarNumber / 17f);
         myMoneyText.text = myMoney.ToString();
     }
 }

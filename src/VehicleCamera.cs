@@ -222,7 +222,7 @@ public class VehicleCamera : MonoBehaviour
     }
     void Shooting(Transform ShootPos, float YRotation)
     {
-        GameObject shot = Instantiate(ShootingPrefab, ShootPos.position + Vector3.up, Quaternion.identity) as GameObject;
+        GameObject shot = Instantiate(ShootingPrefab, ShootPos.position + Vector3.up, Quaternion.identity);
         // The shot is parented to the car so it moves with it.
         shot.transform.parent = target;
         shot.transform.localRotation = Quaternion.Euler(0, YRotation, 0);
