@@ -283,8 +283,8 @@ public class MainMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Same two-step pattern as BuyShieldActive for guns: this second call pays for the item picked
-    /// last.
+    /// Same two-step pattern as BuyGunActive, for the shield and nitro: this second call pays for the
+    /// item picked last.
     /// </summary>
     public void BuyShieldActive()
     {
