@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Scene 1, the game: jobs 11 to 17 of shared/jobs.md, then the rules they rest on.
+// Scene 1, the game: a test for each job, then the rules they rest on.
 public class GameTests
 {
     static VehicleCamera Start()

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Scene 0, the menu: jobs 1 to 10 of shared/jobs.md, then the rules they rest on.
+// Scene 0, the menu: a test for each job, then the rules they rest on.
 public class MenuTests
 {
     static MainMenu Start()
